@@ -305,6 +305,8 @@ public class Player : UbhMonoBehaviour {
 		p.y = Mathf.Clamp(p.y, God.Instance.MIN_WORLD.y, God.Instance.MAX_WORLD.y);
 
 		transform.position = p;
+		// Update's MoveTowards then stays on the keyed position.
+		_targetPos = p;
     }
 
 	void OnTriggerEnter2D(Collider2D c)

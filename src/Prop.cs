@@ -72,9 +72,9 @@ public class Prop : MonoBehaviour {
 
 	public	void Recycle()
 	{
-		if(IsInvoking("Recycle"))
+		if(IsInvoking("Recycle_auto"))
 		{
-			CancelInvoke("Recycle");
+			CancelInvoke("Recycle_auto");
 		}
 		// A pickup stops the blink so the prop is not recycled a second time.
 		StopAllCoroutines();

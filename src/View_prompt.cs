@@ -37,8 +37,8 @@ public class View_prompt : MonoBehaviour
         transform.localScale = size;
         iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.one, "time", time, "easeType", easyType));
 
-        // Each call schedules a new Hide, and Hide calls scheduled by earlier toasts are not
-        // cancelled.
+        // A Hide scheduled by an earlier toast is cancelled, so each toast stays 1.5 s.
+        CancelInvoke("Hide");
         Invoke("Hide", 1.5f);
     }
 

@@ -53,8 +53,9 @@ public class WuQi001 : WuQi
         
         if(p_active)
         {
-            // Calling this twice with true starts a second loop, because existing coroutines are
-            // not stopped first.
+            // The old loop is stopped first so that activating again does not run two firing
+            // loops.
+            StopAllCoroutines();
             StartCoroutine(UpdateAI());   
         }
         else
