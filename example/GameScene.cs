@@ -236,8 +236,11 @@ public static class GameScene
                 Host.Step(FRAME);
                 break;
             case "click":
-                if (Host.Find(a[1]) == null) Console.WriteLine("nothing active is named " + a[1]);
-                else Host.Click(Host.Find(a[1]));
+            case "open":
+                GameObject t_target = Host.Find(a[1], a[0] == "open");
+                if (t_target == null) Console.WriteLine("nothing here is named " + a[1]);
+                else if (a[0] == "open") t_target.SetActive(true);
+                else Host.Click(t_target);
                 Host.Step(FRAME);
                 break;
             case "hit":
@@ -256,10 +259,6 @@ public static class GameScene
                 break;
             case "win":
                 LevelManager.Instance.ExitLevel(true, false);
-                Host.Step(FRAME);
-                break;
-            case "open":
-                Host.Find(a[1], true).SetActive(true);
                 Host.Step(FRAME);
                 break;
             case "wait":
