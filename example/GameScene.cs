@@ -300,7 +300,8 @@ public static class GameScene
     public static string Describe()
     {
         List<string> t_lines = new List<string>();
-        foreach (Transform t_view in Enumerable.Range(0, Host.Find("Canvas").transform.childCount).Select(i => Host.Find("Canvas").transform.GetChild(i)))
+        Transform t_canvas = Host.Find("Canvas").transform;
+        foreach (Transform t_view in Enumerable.Range(0, t_canvas.childCount).Select(t_canvas.GetChild))
         {
             if (!t_view.gameObject.activeSelf) continue;
             IEnumerable<string> t_parts = Host.FindAll<Text>().Where(t => IsUnder(t.transform, t_view) && t.text != string.Empty).Select(t => t.name + "=\"" + t.text + "\"")

@@ -33,9 +33,10 @@ namespace Function {
 
         public void RestorePurchases()
         {
+            System.Collections.Generic.List<string> t_owned = AppStore.OwnedProducts();
             foreach (Products t_product in products)
             {
-                if (AppStore.OwnedProducts().Contains(t_product.id))
+                if (t_owned.Contains(t_product.id))
                 {
                     Apply();
                 }
