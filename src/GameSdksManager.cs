@@ -197,11 +197,12 @@ public class GameSdksManager : MonoBehaviour
 
         Together.TGSDK.AwardVideoLoadedCallback = (string ret) =>
         {
+            isvideoReady = true;
             Debug.LogError("--------->奖励视频广告已经准备好<---------");
         };
         Together.TGSDK.InterstitialVideoLoadedCallback = (string ret) =>
         {
-            // This is the only place that sets isvideoReady, and nothing shown resets it.
+            // Either loaded video sets isvideoReady, and nothing shown resets it.
             isvideoReady = true;
             Debug.LogError("--------->插屏视频广告已经准备好<---------");
         };
@@ -241,7 +242,6 @@ public class GameSdksManager : MonoBehaviour
         }
 
         SetPause(true);
-        Together.TGSDK.ShowAd(getSceneId(p_scene));
         //--------第四步：添加广告相关回调
         Together.TGSDK.AdShowSuccessCallback = (string scene, string name) =>
         {
@@ -249,13 +249,14 @@ public class GameSdksManager : MonoBehaviour
                 success_callback(scene, name);
         };
 
-        // If no interstitial video has loaded yet, fail_callback receives scene and name "0" and
-        // the game resumes at once. ShowAd has already been called at this point.
+        // If no video has loaded yet, fail_callback receives scene and name "0", the game resumes
+        // at once and no ad is shown.
         if (!isvideoReady)
         {
             if (fail_callback != null)
                 fail_callback("0", "0", "预加载广告视频广告失败");
             SetPause(false);
+            return;
         }
 
         Together.TGSDK.AdShowFailedCallback = (string scene, string name, string error) =>
@@ -279,6 +280,7 @@ public class GameSdksManager : MonoBehaviour
             if (click_callback != null)
                 click_callback(scene, name);
         };
+        Together.TGSDK.ShowAd(getSceneId(p_scene));
     }
 
     public static void BannerShow(ADScene p_scene, BannerType type, float x, float y, float width, float height, int interval)

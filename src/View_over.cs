@@ -51,7 +51,7 @@ public class View_over : MonoBehaviour
     private Vector3 _levelScale_min = new Vector3(0.55f, 0.55f, 0.55f);
     private Vector3 _levelScale_max = Vector3.one;
 
-    private void Start()
+    private void Awake()
     {
         UGUIEventListener.Get(bt_get).onPointerClick += Click_Get_Callback;
         UGUIEventListener.Get(bt_get_double).onPointerClick += Click_GetDouble_Callback;
@@ -100,8 +100,8 @@ public class View_over : MonoBehaviour
         text_level_next.text = GameDataManager.Instance.gameData.UNLOCK_LEVEL_COUNT.ToString();
         text_level_next_next.text = (GameDataManager.Instance.gameData.UNLOCK_LEVEL_COUNT + 1).ToString();
 
-        // There is no previous level to show when only the first level is unlocked.
-        text_level_last.transform.parent.gameObject.SetActive(!(GameDataManager.Instance.gameData.UNLOCK_LEVEL_COUNT == 1));
+        // There is no previous level to show while the current slot shows level 1 or less.
+        text_level_last.transform.parent.gameObject.SetActive(GameDataManager.Instance.gameData.UNLOCK_LEVEL_COUNT > 2);
         text_level_next.transform.parent.gameObject.SetActive(GameDataManager.Instance.gameData.UNLOCK_LEVEL_COUNT < ConfigLoadManager.levelConfig.dict.Count);
         text_level_next_next.transform.parent.gameObject.SetActive(GameDataManager.Instance.gameData.UNLOCK_LEVEL_COUNT < ConfigLoadManager.levelConfig.dict.Count);
 

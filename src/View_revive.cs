@@ -15,7 +15,7 @@ public class View_revive : MonoBehaviour
     private float t_bHeight;
     private float t_bX;
     private float t_bY;
-    private void Start()
+    private void Awake()
     {
         UGUIEventListener.Get(bt_revive).onPointerClick += ClickCallback;
         t_bWidth = (float)Screen.width * 0.8f;

@@ -37,6 +37,7 @@ public class View_teach : MonoBehaviour
 
     void OnDisable()
     {
+        CancelInvoke("timeStop");
         Time.timeScale = 1.0f;
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the ad SDK (Together.TGSDK), which is not rebuilt: no ad is shown. Because the game assigns
-// its callbacks after PreloadAd and ShowAd, it answers on a later frame: a preload reports its ads loaded,
+// its preload callbacks after PreloadAd, it answers on a later frame: a preload reports its ads loaded,
 // and a full-screen ad succeeds, then closes with the reward granted. A banner scene (one given a banner
 // config) can show once preloaded and stays in ShownBanners until closed. Sent records every call.
 using System;
@@ -39,7 +39,7 @@ namespace Together
 
         public static void SetBannerConfig(string scene, string type, float x, float y, float width, float height, int interval)
         {
-            Record("SetBannerConfig " + scene + " " + type);
+            Record("SetBannerConfig " + scene + " " + type + " " + x + " " + y + " " + width + " " + height);
             _banners.Add(scene);
         }
 

@@ -130,6 +130,7 @@ public class JobTests : GameTest
         Load();
         Run("start", "hit Enemy", "wait 1");
         Assert.Equal("4", Label("text_time"));
+        Assert.False(Together.TGSDK.Sent.Last(c => c.StartsWith("SetBannerConfig")).EndsWith(" 0 0 0 0"));
         Run("click bt_revive");
         Assert.False(Open("View_revive"));
         Assert.True(Find("wuAnimation").activeSelf);
@@ -138,6 +139,7 @@ public class JobTests : GameTest
         Assert.False(LevelManager.Instance.leveling);
         Assert.Equal(SettleType.Fail, LevelManager.Instance.levelSettle);
         Assert.True(Open("View_over"));
+        Assert.False(Together.TGSDK.Sent.Last(c => c.StartsWith("SetBannerConfig")).EndsWith(" 0 0 0 0"));
     }
 
     [Fact]
@@ -319,6 +321,9 @@ public class JobTests : GameTest
         Assert.Equal(0f, Time.timeScale);
         Run("click bt_teach");
         Assert.False(Open("View_teach"));
+        Assert.Equal(1f, Time.timeScale);
+        View_teach.Instance.SetTeach(0);
+        Run("click bt_teach", "wait 0.3");
         Assert.Equal(1f, Time.timeScale);
     }
 

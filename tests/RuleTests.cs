@@ -143,6 +143,21 @@ public class RuleTests : GameTest
         Assert.Equal("no fill", t_error);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, AudioManager.Instance.MusicSwitch);
+
+        System.Reflection.FieldInfo t_ready = typeof(GameSdksManager).GetField("isvideoReady", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        t_ready.SetValue(null, false);
+        bool t_award = false;
+        int t_shows = Together.TGSDK.Sent.Count(c => c.StartsWith("ShowAd"));
+        GameSdksManager.AdsShow(ADScene.rewardVideo_box, (s, n, a) => t_award = a, null, (s, n, e) => t_error = e);
+        Run("wait 0.1");
+        Assert.NotEqual("no fill", t_error);
+        Assert.False(t_award);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(t_shows, Together.TGSDK.Sent.Count(c => c.StartsWith("ShowAd")));
+        Together.TGSDK.AwardVideoLoadedCallback(string.Empty);
+        GameSdksManager.AdsShow(ADScene.rewardVideo_box, (s, n, a) => t_award = a);
+        Run("wait 0.1");
+        Assert.True(t_award);
     }
 
     [Fact]
