@@ -33,10 +33,10 @@ public class View_over : MonoBehaviour
 
     public GameObject level_X;
 
-    private float t_bWidth;
-    private float t_bHeight;
-    private float t_bX;
-    private float t_bY;
+    private float _bannerWidth;
+    private float _bannerHeight;
+    private float _bannerX;
+    private float _bannerY;
 
     /// <summary>
     /// Left at zero until the first LevelAnimation run, which uses zero as the "not yet captured"
@@ -61,18 +61,18 @@ public class View_over : MonoBehaviour
         // keeps a 300:250 ratio, e.g. a 1080 px screen at 80% gives 864 wide and 720 high.
         if ((float)Screen.width / (float)Screen.height > 0.7f)
         {
-            t_bWidth = (float)Screen.width * 0.45f;
-            t_bHeight = 250 * (t_bWidth / 300);
-            t_bX = Screen.width / 2f - t_bWidth / 2;
+            _bannerWidth = (float)Screen.width * 0.45f;
+            _bannerHeight = 250 * (_bannerWidth / 300);
+            _bannerX = Screen.width / 2f - _bannerWidth / 2;
             // The top is placed at about 35% of the screen height in both layouts.
-            t_bY = (Screen.height * 0.3518518519f);
+            _bannerY = (Screen.height * 0.3518518519f);
         }
         else
         {
-            t_bWidth = (float)Screen.width * 0.8f;
-            t_bHeight = 250 * (t_bWidth / 300);
-            t_bX = Screen.width / 2f - t_bWidth / 2;
-            t_bY = (Screen.height * 0.3518518519f);
+            _bannerWidth = (float)Screen.width * 0.8f;
+            _bannerHeight = 250 * (_bannerWidth / 300);
+            _bannerX = Screen.width / 2f - _bannerWidth / 2;
+            _bannerY = (Screen.height * 0.3518518519f);
         }
     }
 
@@ -175,7 +175,7 @@ public class View_over : MonoBehaviour
 
         prograssBar.fillAmount = 1.0f - (float)(LevelManager.Instance.levelProgress) / 100f;
 
-        GameSdksManager.BannerShow(ADScene.banner_overView, BannerType.TGBannerMediumRectangle, t_bX, t_bY, t_bWidth, t_bHeight, 30);
+        GameSdksManager.BannerShow(ADScene.banner_overView, BannerType.TGBannerMediumRectangle, _bannerX, _bannerY, _bannerWidth, _bannerHeight, 30);
 
         bt_get.gameObject.SetActive(false);
         // Hides the plain collect button for two seconds so the video option is seen first.

@@ -11,25 +11,25 @@ public class View_revive : MonoBehaviour
 {
     public GameObject bt_revive;
     public Text text_time;
-    private float t_bWidth;
-    private float t_bHeight;
-    private float t_bX;
-    private float t_bY;
+    private float _bannerWidth;
+    private float _bannerHeight;
+    private float _bannerX;
+    private float _bannerY;
     private void Awake()
     {
         UGUIEventListener.Get(bt_revive).onPointerClick += ClickCallback;
-        t_bWidth = (float)Screen.width * 0.8f;
-        t_bHeight = 250 * (t_bWidth / 300);
-        t_bX = Screen.width / 2f - t_bWidth / 2;
+        _bannerWidth = (float)Screen.width * 0.8f;
+        _bannerHeight = 250 * (_bannerWidth / 300);
+        _bannerX = Screen.width / 2f - _bannerWidth / 2;
         // The banner top sits at one sixth of the screen height. Width and height follow the same
         // 80% width and 300:250 ratio as the results screen.
-        t_bY = (Screen.height * 0.16666666665f);
+        _bannerY = (Screen.height * 0.16666666665f);
     }
 
     private void OnEnable()
     {
         StartCoroutine(Ai());
-        GameSdksManager.BannerShow(ADScene.banner_overView, BannerType.TGBannerMediumRectangle, t_bX, t_bY, t_bWidth, t_bHeight, 30);
+        GameSdksManager.BannerShow(ADScene.banner_overView, BannerType.TGBannerMediumRectangle, _bannerX, _bannerY, _bannerWidth, _bannerHeight, 30);
     }
     private void OnDisable()
     {
