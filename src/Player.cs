@@ -136,10 +136,9 @@ public class Player : UbhMonoBehaviour {
 		}
 		_shot.m_bulletNum = t_add;
 		_shot.m_wayNum = t_add;
-		int t_delay = t_data.shotSpeed;
 
         // Only the first shot entry gets this delay.
-        _shotCtrl.m_shotList[0].m_afterDelay = 1f / t_delay;
+        _shotCtrl.m_shotList[0].m_afterDelay = 1f / t_data.shotSpeed;
 	}
 
     private void Start()

@@ -59,9 +59,9 @@ public class View_over : MonoBehaviour
 
         // Wider than 0.7 (width over height) gets a 45% wide banner, narrower gets 80%. Height
         // keeps a 300:250 ratio, e.g. a 1080 px screen at 80% gives 864 wide and 720 high.
-        if ((float)Screen.width / (float)Screen.height > 0.7f)
+        if ((float)Screen.width / Screen.height > 0.7f)
         {
-            _bannerWidth = (float)Screen.width * 0.45f;
+            _bannerWidth = Screen.width * 0.45f;
             _bannerHeight = 250 * (_bannerWidth / 300);
             _bannerX = Screen.width / 2f - _bannerWidth / 2;
             // The top is placed at about 35% of the screen height in both layouts.
@@ -69,7 +69,7 @@ public class View_over : MonoBehaviour
         }
         else
         {
-            _bannerWidth = (float)Screen.width * 0.8f;
+            _bannerWidth = Screen.width * 0.8f;
             _bannerHeight = 250 * (_bannerWidth / 300);
             _bannerX = Screen.width / 2f - _bannerWidth / 2;
             _bannerY = (Screen.height * 0.3518518519f);
@@ -173,7 +173,7 @@ public class View_over : MonoBehaviour
             text_level_fail.text = string.Format(God.Instance.GetString(59), t_bossHp);
         }
 
-        prograssBar.fillAmount = 1.0f - (float)(LevelManager.Instance.levelProgress) / 100f;
+        prograssBar.fillAmount = 1.0f - LevelManager.Instance.levelProgress / 100f;
 
         GameSdksManager.BannerShow(ADScene.banner_overView, BannerType.TGBannerMediumRectangle, _bannerX, _bannerY, _bannerWidth, _bannerHeight, 30);
 

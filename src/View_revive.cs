@@ -18,7 +18,7 @@ public class View_revive : MonoBehaviour
     private void Awake()
     {
         UGUIEventListener.Get(bt_revive).onPointerClick += ClickCallback;
-        _bannerWidth = (float)Screen.width * 0.8f;
+        _bannerWidth = Screen.width * 0.8f;
         _bannerHeight = 250 * (_bannerWidth / 300);
         _bannerX = Screen.width / 2f - _bannerWidth / 2;
         // The banner top sits at one sixth of the screen height. Width and height follow the same
