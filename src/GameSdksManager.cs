@@ -13,7 +13,7 @@ public class GameSdksManager : MonoBehaviour
     /// Set only from the FB.Init success callback, so isFbInit reads false until the SDK has
     /// finished initialising.
     /// </summary>
-    static bool fb;
+    static bool _isFbInit;
     public delegate void OnFBLogin(bool success,string id);
     public delegate void OnAdClose(string scene,string name,bool award);
     public delegate void OnAdShowSuccess(string scene,string name);
@@ -79,7 +79,7 @@ public class GameSdksManager : MonoBehaviour
     {
         get
         {
-            return fb;
+            return _isFbInit;
         }
     }
 
@@ -97,7 +97,7 @@ public class GameSdksManager : MonoBehaviour
             {
                 Debug.Log("FB.AppId: " + FB.AppId);
                 Debug.Log("FB.GraphApiVersion: " + FB.GraphApiVersion);
-                fb = true;
+                _isFbInit = true;
                 // The app link is only requested after FB.Init has completed.
                 FBGetAPPLinkUrl();
             },
@@ -321,10 +321,10 @@ public class GameSdksManager : MonoBehaviour
     {
         // cost is sent as given with USD and quantity 1. For example, "0.99" becomes af_revenue
         // "0.99".
-        Dictionary<string, string> test_eventValues = new Dictionary<string, string>();
-        test_eventValues.Add("af_currency", "USD");
-        test_eventValues.Add("af_revenue", cost);
-        test_eventValues.Add("af_quantity", "1");
-        AppsFlyer.trackRichEvent("af_purchase", test_eventValues);
+        Dictionary<string, string> eventValues = new Dictionary<string, string>();
+        eventValues.Add("af_currency", "USD");
+        eventValues.Add("af_revenue", cost);
+        eventValues.Add("af_quantity", "1");
+        AppsFlyer.trackRichEvent("af_purchase", eventValues);
     }
 }
