@@ -184,7 +184,7 @@ public class GameSdksManager : MonoBehaviour
     {
         // The preload callbacks are assigned after PreloadAd is called.
         Together.TGSDK.PreloadAd();
-        //--------第二步：预加载广告相关回调
+        //--------预加载广告相关回调
         Together.TGSDK.PreloadAdSuccessCallback = (string ret) =>
         {
             Debug.LogError("--------->广告配置数据获取成功<---------");
@@ -242,7 +242,7 @@ public class GameSdksManager : MonoBehaviour
         }
 
         SetPause(true);
-        //--------第四步：添加广告相关回调
+        //--------添加广告相关回调
         Together.TGSDK.AdShowSuccessCallback = (string scene, string name) =>
         {
             if (success_callback != null)
